@@ -78,7 +78,7 @@ static PHPHandler instance;
 	public bool isEventDataReady = true;
 	
 	private string dump = string.Empty;
-	private string baseUrl = "https://donations.example/phphandler.php";
+	public string baseUrl = "https://donations.example/phphandler.php";
 
 	void Start()
 	{
@@ -659,6 +659,8 @@ static PHPHandler instance;
 	
 	void ParsePutPayment( string data )
 	{
+		dump = data.Replace("<br>", "\n");
+		DebugLog.Add("Dump ParsePutPayment: " + dump);
 	}
 	
 	public void PutIPhone(int l_ScreenWidth,int l_ScreenHeight,string idchurch, string l_lat, string l_long, int l_Random, string iduser)
@@ -780,9 +782,10 @@ static PHPHandler instance;
 		
 		if( dump != "0" ) {
 			string[] inputs = dump.Split(new char[]{'#'});
-			
+			myOfferingApp_iPhone.Funds.Clear();
 			for (int i = 0; i < inputs.Length - 1; i++)
 			{
+				myOfferingApp_iPhone.Funds.Add(inputs[i].Split(new char[]{'|'})[1]);
 			}
 		}
 	}
@@ -795,9 +798,10 @@ static PHPHandler instance;
 		
 		if( dump != "0" ) {
 			string[] inputs = dump.Split(new char[]{'#'});
-			
+			myOfferingApp_iPhone.Funds.Clear();
 			for (int i = 0; i < inputs.Length - 1; i++)
 			{
+				myOfferingApp_iPhone.Funds.Add(inputs[i].Split(new char[]{'|'})[1]);
 			}
 		}
 	}
