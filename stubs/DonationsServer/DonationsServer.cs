@@ -140,7 +140,8 @@ public static class DonationsServer
 			case "GetGoal":
 				if (user == null) return "0";
 				decimal.TryParse(user["mygoal"], out decimal goal);
-				return user["mygoal"] + "|" + Given(user) + "|" + (goal > 0 ? Math.Min(100, Given(user) / goal * 100) : 0) + "#";
+				decimal given = Given(user);
+				return user["mygoal"] + "|" + given + "|" + (goal > 0 ? Math.Min(100, given / goal * 100) : 0) + "#";
 			case "GetHistory":
 				// newest first: by date, then the later of one day first
 				List<string> history = Of("payment", "iduser", Get("iduser")).AsEnumerable().Reverse().OrderByDescending(payment => payment["date"]).Take(10)
