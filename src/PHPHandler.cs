@@ -356,16 +356,16 @@ static PHPHandler instance;
 			string[] inputs = dump.Split(new char[]{'#'});
 			
 			string[] values0 = inputs[0].Split(new char[]{'|'});
-			myOfferingApp_iPhone.Scripture_1_Header = values0.Length >= 1 && values0[1] != null ? values0[1] : string.Empty;
-			myOfferingApp_iPhone.Scripture_1_Text = values0.Length >= 2 && values0[0] != null ? values0[0] : string.Empty;
+			myOfferingApp_iPhone.Scripture_1_Header = values0.Length >= 2 && values0[1] != null ? values0[1] : string.Empty;
+			myOfferingApp_iPhone.Scripture_1_Text = values0.Length >= 1 && values0[0] != null ? values0[0] : string.Empty;
 			
-			string[] values1 = inputs[1].Split(new char[]{'|'});
-			myOfferingApp_iPhone.Scripture_2_Header = values1.Length >= 1 && values1[1] != null ? values1[1] : string.Empty;
-			myOfferingApp_iPhone.Scripture_2_Text = values1.Length >= 2 && values1[0] != null ? values1[0] : string.Empty;
+			string[] values1 = (inputs.Length >= 2 ? inputs[1] : string.Empty).Split(new char[]{'|'});
+			myOfferingApp_iPhone.Scripture_2_Header = values1.Length >= 2 && values1[1] != null ? values1[1] : string.Empty;
+			myOfferingApp_iPhone.Scripture_2_Text = values1.Length >= 1 && values1[0] != null ? values1[0] : string.Empty;
 			
-			string[] values2 = inputs[2].Split(new char[]{'|'});
-			myOfferingApp_iPhone.Scripture_3_Header = values2.Length >= 1 && values2[1] != null ? values2[1] : string.Empty;
-			myOfferingApp_iPhone.Scripture_3_Text = values2.Length >= 2 && values2[0] != null ? values2[0] : string.Empty;
+			string[] values2 = (inputs.Length >= 3 ? inputs[2] : string.Empty).Split(new char[]{'|'});
+			myOfferingApp_iPhone.Scripture_3_Header = values2.Length >= 2 && values2[1] != null ? values2[1] : string.Empty;
+			myOfferingApp_iPhone.Scripture_3_Text = values2.Length >= 1 && values2[0] != null ? values2[0] : string.Empty;
 		}
 		myOfferingApp_iPhone.ShowScripture();
 	}

@@ -131,8 +131,9 @@ public class JobsTests
 		Assert.Equal(new[] { "Giving", "2 Corinthians 9:7", "Love", "1 Corinthians 13:4" }, new[] { App.Scripture_1_Header, App.Scripture_1_Text, App.Scripture_3_Header, App.Scripture_3_Text });
 		Php.GetScripture("3");
 		Assert.Equal(new[] { "", "Feature Not Utilized" }, new[] { App.Scripture_2_Header, App.Scripture_2_Text });
-		Php.GetSermon("3");
-		Assert.Equal(new[] { "Week 1", "Loaves and fishes", "Week 3", "A generous heart" }, new[] { App.Scripture_1_Header, App.Scripture_1_Text, App.Scripture_3_Header, App.Scripture_3_Text });
+		Assert.Contains("Scripture: Week 1: The cheerful giver / Week 2: Sowing and reaping / Week 3: Treasures in heaven", Shown(() => Php.GetSermon("1")));
+		// a church with two sermons: the third pair is left empty
+		Assert.Contains("Scripture: Week 1: Loaves and fishes / Week 2: The good steward / : ", Shown(() => Php.GetSermon("3")));
 	}
 
 	[Fact]
